@@ -19,7 +19,7 @@ namespace calleNo
 	        {
 		        string port = "";
 		        string id = "";
-		        string v = "";
+		        string registerEvent = "";
 		        int i = 0;
 		        while (i < global::calleNo.My.MyProject.Application.CommandLineArgs.Count)
 		        {
@@ -30,7 +30,7 @@ namespace calleNo
 					        // A flag given as the last argument has no value after it, so this
 					        // index throws and the catch below reports it; nothing is written
 					        // then.
-					        v = global::calleNo.My.MyProject.Application.CommandLineArgs[(checked(i + 1))];
+					        registerEvent = global::calleNo.My.MyProject.Application.CommandLineArgs[(checked(i + 1))];
 					        break;
 				        case "-port":
 					        port = global::calleNo.My.MyProject.Application.CommandLineArgs[(checked(i + 1))];
@@ -47,8 +47,8 @@ namespace calleNo
 		        int processId = Process.GetCurrentProcess().Id;
 		        // Non-short-circuit Or: all three values must be present, else the file is left as
 		        // it was.
-		        if (!(string.IsNullOrEmpty(port) | string.IsNullOrEmpty(id) | string.IsNullOrEmpty(v)))
-			        System.IO.File.WriteAllText(m_Path, port + "," + id + "," + v + "," + Conversions.ToString(processId));
+		        if (!(string.IsNullOrEmpty(port) | string.IsNullOrEmpty(id) | string.IsNullOrEmpty(registerEvent)))
+			        System.IO.File.WriteAllText(m_Path, port + "," + id + "," + registerEvent + "," + Conversions.ToString(processId));
 		        else
 			        Console.WriteLine("One or more properties are invalid.");
 
