@@ -71,8 +71,7 @@ namespace calleNo
 	        catch (Exception projectError)
 	        {
 		        ProjectData.SetProjectError(projectError);
-		        Exception ex = projectError;
-		        Console.WriteLine(ex.ToString());
+		        Console.WriteLine(projectError.ToString());
 		        ProjectData.ClearProjectError();
 	        }
         }
