@@ -24,7 +24,7 @@ namespace calleNo
 		        while (i < global::calleNo.My.MyProject.Application.CommandLineArgs.Count)
 		        {
 			        string str = global::calleNo.My.MyProject.Application.CommandLineArgs[i];
-			        switch (str ?? "")
+			        switch (str)
 			        {
 				        case "-registerEvent":
 					        // A flag given as the last argument has no value after it, so this
