@@ -48,13 +48,6 @@ public class PluginTests
         var standIn = Path.Combine(Path.GetTempPath(), "StreamDeck");
         File.Copy("/bin/sleep", standIn, true);
         using var deck = Process.Start(standIn, "5");
-        try
-        {
-            Assert.Contains("Exiting...", Run(false, "-port", "1", "-pluginUUID", "x", "-registerEvent", "y").output);
-        }
-        finally
-        {
-            deck.Kill();
-        }
+        Assert.Contains("Exiting...", Run(false, "-port", "1", "-pluginUUID", "x", "-registerEvent", "y").output);
     }
 }
